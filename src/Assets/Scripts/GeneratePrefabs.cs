@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GeneratePrefabs : MonoBehaviour
+{
+    public GameObject[] prefabs;
+    
+    void Start()
+    {
+        GameObject go = Instantiate(prefabs[Random.Range(0, prefabs.Length)], transform.position, Quaternion.identity, transform) as GameObject;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MissionContainer : MonoBehaviour
+{
+    public GameObject[] spawnPoints;
+    public GameObject[] thievePositions;
+    public GameObject[] bossPoints;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerArmorType : MonoBehaviour
+{
+    public PlayerType playerType;
+    public int armorId;
+}

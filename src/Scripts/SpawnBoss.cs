@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BossSpawn : MonoBehaviour {
+	public MyDoors[] doors;
+	public Transform [] keysPlaces;
+}

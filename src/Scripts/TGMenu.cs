@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TgPromotionPageLoader;
+using EVLATO.Internal;
+ 
+public class TGMenu : MonoBehaviour 
+{
+}
