@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
             }
         }
     }
-    public void PlaySound(int idSound, float val)
+    public void PlaySound(int idSound, float val = 1)
     {
         soundManager.PlayOneShot(sounds[idSound], val);
     }

@@ -20,7 +20,7 @@ public class Task
  
     private GameObject lastKey;
  
-    public Task(TaskType _type, int _difficulty, out int neededGuards, int setGuards)
+    public Task(TaskType _type, int _difficulty, out int neededGuards, int setGuards = 14)
     {
         difficulty = _difficulty;
         neededGuards = 15;

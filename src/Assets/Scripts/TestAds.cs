@@ -36,11 +36,13 @@ public class TestAds : MonoBehaviour
         loadingPanel.SetActive(true);
       
         GBNHZinit.AddOnLoadListener(OnAdsLoad);
+        GBNCloud.AddOnLoadListener(OnLoad);
     } 
  
     private void OnDisable()
     {
        GBNHZinit.RemoveOnLoadListener(OnAdsLoad);
+       GBNCloud.RemoveOnLoadListener(OnLoad);
     }
  
     private void OnAdsLoad(bool ok)

@@ -51,6 +51,9 @@ public class WeaponInfo : MonoBehaviour
     {
         if(!immunity)
         {
+            healthCurrent--;
+            if (healthCurrent <= 0)
+                Break();
         }
     }
 

@@ -1,0 +1,7 @@
+public enum BotEnemyState
+{
+    IDLE,
+    ATTACK,
+    RUN,
+    DEAD
+}

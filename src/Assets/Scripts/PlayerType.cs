@@ -1,0 +1,5 @@
+public enum PlayerType
+{
+    Bimly = 0,
+    Korin = 1
+}

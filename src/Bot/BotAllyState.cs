@@ -1,0 +1,7 @@
+public enum BotAllyState
+{
+    IDLE,
+    FOLLOW,
+    ATTACK,
+    DEAD
+}

@@ -1,0 +1,12 @@
+public enum TaskType
+{
+    None,
+    Steal,
+    Liberate,
+    Boss,
+    Break,
+    KillPolice,
+    KnockoutCustomer,
+    Leave,
+    Rob
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class thievPorition : MonoBehaviour {
+	public MyDoors[] door;
+	public Transform [] keysPlaces;
+}
