@@ -32,7 +32,7 @@ public class PlayerSwitcher : MonoBehaviour {
             player.gameObject.SetActive(player.armorId == armorId && player.playerType == playerType);
             if (player.gameObject.activeSelf) {
                 playerViews.Find(x => x.name == player.gameObject.name).SetActive(true);
-                if (activePlayer != null) {
+                if (activePlayer != null && activePlayer != player.gameObject) {
                     player.gameObject.transform.position = activePlayer.transform.position;
                     player.gameObject.transform.rotation = activePlayer.transform.rotation;
                     var playerControlNew = player.gameObject.GetComponent<playerControl>();
