@@ -10,9 +10,10 @@ using UnityEngine.UI;
 public static class Play
 {
     /// <summary>Starts the game afresh at a scene, as the player does (tests start here too).</summary>
-    public static void Start(string scene, int seed)
+    public static void Start(string scene, int seed, bool handSetTasks = false)
     {
         Host.Reset();
+        Scenes.HandSetTasks = handSetTasks;
         Scenes.Register();
         UnityEngine.Random.InitState(seed);
         Host.Load(scene);

@@ -8,14 +8,15 @@ public static class Program
     {
         int seed = Environment.TickCount;
         string scene = "Loading";
+        bool handSetTasks = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--seed") seed = int.Parse(args[++i]);
             else if (args[i] == "--scene") scene = args[++i];
-            else if (args[i] == "--hand-set-tasks") Scenes.HandSetTasks = true;
+            else if (args[i] == "--hand-set-tasks") handSetTasks = true;
         }
         Console.WriteLine("Seed " + seed + ". Commands: click NAME, goto NAME, wait SECONDS, look, quit");
-        Play.Start(scene, seed);
+        Play.Start(scene, seed, handSetTasks);
         string line;
         while ((line = Console.ReadLine()) != null)
         {

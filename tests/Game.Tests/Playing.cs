@@ -12,6 +12,23 @@ public static class Playing
 
     public static GameObject Find(string name) => GameObject.Find(name);
 
+    public static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
+
+    /// <summary>Goes to the nearest living bot whose name starts so and attacks until it dies.</summary>
+    public static AiController Fight(string name)
+    {
+        var player = playerControl.Instance.transform;
+        var bot = Object.FindObjectsOfType<AiController>().Where(b => b.name.StartsWith(name) && !b.died)
+            .OrderBy(b => Vector3.Distance(b.transform.position, player.position)).First();
+        for (int i = 0; i < 15 && !bot.died; i++)
+        {
+            Play.Goto(bot.name);
+            Play.Click("btnAttack");
+            Host.Wait(0.5f);
+        }
+        return bot;
+    }
+
     /// <summary>Loads the Game scene with the seed whose generated mission starts with that task, then closes the shop.</summary>
     public static void StartLevel(string firstTask)
     {
