@@ -121,7 +121,7 @@ public static class Scenes
         prefabs.bullys = new[] { Bot("GoblinGreen", 20, 5, 10), Bot("GoblinBlue", 20, 5, 10) }.Select(b => Prefab(b.gameObject)).ToArray();
         prefabs.teachers = new[] { Bot("GoblinBlueHeavy", 30, 5, 15), Bot("GoblinRedHeavy", 30, 5, 15) }.Select(b => Prefab(b.gameObject)).ToArray();
         var troll = Bot("Troll", 60, 10, 50);
-        troll.isBoss = troll.GetComponent<botAttack>().isBoss = true;
+        troll.isBoss = troll.isAgressive = troll.GetComponent<botAttack>().isBoss = true;
         prefabs.bosses = new[] { Prefab(troll.gameObject) };
         prefabs.key = Prefab(Trigger(Go("Key", tag: "key"), 0.5f));
         prefabs.goodies = new[] { Prefab(Trigger(Go("Relic", tag: "targetPos"), 0.5f)) };
