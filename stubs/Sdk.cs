@@ -56,7 +56,7 @@ namespace EVLATO.Internal
     public static class GBNCloud
     {
         static readonly List<Action<string, bool>> listeners = new List<Action<string, bool>>();
-        static string Books => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        static string Books => Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets");
 
         // The cloud is unreachable: each book that ships as files is reported loaded from the file (false).
         public static void AddOnLoadListener(Action<string, bool> listener)

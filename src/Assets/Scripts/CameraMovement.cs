@@ -20,6 +20,7 @@ public class CameraMovement : MonoBehaviour
 
     void FixedUpdate()
     {
+        player = PlayerSwitcher.instance.activePlayer.transform;
         Vector3 standartPos = player.position + relCameraPos;
         Vector3 aboveAgentPos = player.position + Vector3.up * relCameraPosMag;
 
