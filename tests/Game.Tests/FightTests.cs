@@ -178,6 +178,8 @@ public class FightTests
         Play.Goto("Customer");
         var customer = Player.target.GetComponent<AiController>();
         Assert.True(customer.isPeaceful);
+        Assert.Single(MissionManager.Instance.calledPolice);
+        Assert.True(MissionManager.Instance.calledPolice[0].isAgressive);
         Play.Click("btnAttack");
         Host.Wait(1);
         Assert.NotNull(customer.runawayPoint);
@@ -195,6 +197,7 @@ public class FightTests
         Host.Wait(10);
         Assert.InRange(Vector3.Distance(ally.transform.position, Player.transform.position), 0, 4);
         Assert.True(goblin.healthCurrent < goblin.healthMaximum);
+        Assert.True(ally.GetComponentInChildren<StatBar>().fillAmount < 1);
         PlayerPrefs.SetInt("money", 25);
         ally.Hit(100);
         Assert.True(ally.isDead);

@@ -157,6 +157,11 @@ public class MissionTests
         Assert.Single(Object.FindObjectsOfType<MapNavigator>(), m => m.transform.parent.name == "Cashier");
         Fight("Cashier");
         Assert.Equal("Get back to exit", Text("MissionName"));
+        var shed = Find("ShedDoor");
+        shed.GetComponent<Doors>().IsLocked = true;
+        Assert.False(shed.GetComponent<Animator>().enabled);
+        Assert.False(shed.GetComponent<Collider>().enabled);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, shed.GetComponent<Rigidbody>().constraints);
         Assert.Equal(0, Host.Errors);
     }
 }

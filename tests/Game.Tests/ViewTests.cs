@@ -9,6 +9,20 @@ public class ViewTests
 {
     static playerControl Player => playerControl.Instance;
 
+    [Theory]
+    [InlineData("Loading", false)]
+    [InlineData("Menu", false)]
+    [InlineData("Game", false)]
+    [InlineData("Game", true)]
+    [InlineData("TestAds", false)]
+    public void EverySceneLoadsAndRunsWithoutAThrownMessage(string scene, bool handSetTasks)
+    {
+        Play.Start(scene, 2, handSetTasks);
+        Host.Wait(3);
+        Assert.Equal(scene, Host.ActiveSceneName);
+        Assert.Equal(0, Host.Errors);
+    }
+
     [Fact]
     public void CamerasAndRadarIconFollowTheActivePlayerAfterASwitch()
     {
