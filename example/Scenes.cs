@@ -317,29 +317,23 @@ public static class Scenes
     {
         var ally = Trigger(Go("Ally", tag: "ally"), 3f);
         Add<Rigidbody>(ally, r => r.isKinematic = true);
-        Add<Animator>(ally);
         foreach (var weapon in new[] { "Spear", "Mace" }) Add<WeaponInfo>(Go(weapon, ally.transform));
-        var bot = Add<BotAlly>(ally);
-        Host.Set(bot, "agent", Add<NavMeshAgent>(ally));
-        Host.Set(bot, "health", 50f);
-        Host.Set(bot, "damage", 10f);
-        Host.Set(bot, "radarPoint", RadarPoint(ally.transform));
-        var bar = HealthBar(ally.transform);
-        Host.Set(bot, "healthBar", bar);
-        Host.Set(bot, "healthBarTransform", bar.transform);
+        Fighter<BotAlly>(ally, 50f, 10f);
         return ally;
     }
 
-    static void Raider()
+    static void Raider() => Fighter<BotEnemy>(Trigger(Go("Raider", null, -30, -30), 4f), 30f, 5f);
+
+    /// <summary>An ally or an enemy bot: both scripts take the same serialized fields.</summary>
+    static void Fighter<T>(GameObject go, float health, float damage) where T : Component
     {
-        var raider = Trigger(Go("Raider", null, -30, -30), 4f);
-        Add<Animator>(raider);
-        var bot = Add<BotEnemy>(raider);
-        Host.Set(bot, "agent", Add<NavMeshAgent>(raider));
-        Host.Set(bot, "health", 30f);
-        Host.Set(bot, "damage", 5f);
-        Host.Set(bot, "radarPoint", RadarPoint(raider.transform));
-        var bar = HealthBar(raider.transform);
+        Add<Animator>(go);
+        var bot = Add<T>(go);
+        Host.Set(bot, "agent", Add<NavMeshAgent>(go));
+        Host.Set(bot, "health", health);
+        Host.Set(bot, "damage", damage);
+        Host.Set(bot, "radarPoint", RadarPoint(go.transform));
+        var bar = HealthBar(go.transform);
         Host.Set(bot, "healthBar", bar);
         Host.Set(bot, "healthBarTransform", bar.transform);
     }

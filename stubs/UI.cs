@@ -54,7 +54,17 @@ namespace UnityEngine.UI
 
             public void Invoke()
             {
-                foreach (var call in calls.ToArray()) call();
+                foreach (var call in calls.ToArray())
+                {
+                    try
+                    {
+                        call();
+                    }
+                    catch (Exception e)
+                    {
+                        Host.Report(e);
+                    }
+                }
             }
         }
 
