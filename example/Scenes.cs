@@ -218,7 +218,7 @@ public static class Scenes
             w.locationsScene = w.locationsPrefabs;
         });
         Add<AdsActivator>(Go("Ads")).ads = new[] { Go("AdBanner", canvas, active: false) };
-        Go("PerfomanceChecker").AddComponent<PerfomanceChecker>();
+        Add<PerfomanceChecker>(Go("PerfomanceChecker"));
         var healthPack = Go("HealthPackScreen", canvas, active: false);
         Add<UIController>(Go("UIController"), u =>
         {
