@@ -125,11 +125,9 @@ namespace UnityEngine
         string state = "";
 
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
 
         public void SetTrigger(string name)
         {
@@ -162,7 +160,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         float playingUntil;
 
         public bool isPlaying => isActiveAndEnabled && Host.unscaledTime < playingUntil;

@@ -179,8 +179,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
-
         public void Invoke(string methodName, float time) => Host.invokes.Add(Tuple.Create(this, methodName, Time.time + time));
     }
 
@@ -193,7 +191,6 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Transform parent
         {
