@@ -380,10 +380,12 @@ public static class Scenes
         Host.Set(shop, "camera", Go("ShopCamera", go.transform).transform);
         Host.Set(shop, "heroCamera", Go("HeroCamera", go.transform).transform);
         Host.Set(shop, "itemsButton", Go("ItemsButton", go.transform));
-        Host.Set(shop, "weaponList", Go("WeaponList", go.transform).transform);
-        Host.Set(shop, "armorList", Go("ArmorList", go.transform).transform);
-        for (int i = 0; i < 6; i++) ShopRow(go.transform.Find("WeaponList"), "Weapon" + i);
-        for (int i = 0; i < 5; i++) ShopRow(go.transform.Find("ArmorList"), "Armor" + i);
+        var weaponList = Go("WeaponList", go.transform).transform;
+        var armorList = Go("ArmorList", go.transform).transform;
+        Host.Set(shop, "weaponList", weaponList);
+        Host.Set(shop, "armorList", armorList);
+        for (int i = 0; i < 6; i++) ShopRow(weaponList, "Weapon" + i);
+        for (int i = 0; i < 5; i++) ShopRow(armorList, "Armor" + i);
         Host.Set(shop, "healthItem", ShopRow(go.transform, "Potion"));
         shop.shopMoneyText = Label("ShopMoney", go.transform);
         string[] stats = { "Health", "Stamina", "Damage", "Speed" }, texts = { "hp", "st", "dm", "Sp" }, bars = { "hp", "st", "dm", "sp" };

@@ -54,7 +54,7 @@ public class MenuShopTests
     {
         Play.Start("Menu", 1);
         Play.Click("btnStart");
-        Assert.False(Find("PopupMainMenu") != null);
+        Assert.Null(Find("PopupMainMenu"));
         Assert.True(Play.Click("btnLevel1"));
         Assert.Equal(1, PlayerPrefs.GetInt("levelCurrent"));
         Assert.Equal("Game", Host.ActiveSceneName);
