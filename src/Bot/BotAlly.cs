@@ -145,7 +145,7 @@ public class BotAlly : MonoBehaviour
                 Vector3 awayToPlayer = player.position - transform.position;
                 if(awayToPlayer.magnitude < 1.5f)
                 {
-                    agent.SetDestination(-player.position);
+                    agent.SetDestination(transform.position - awayToPlayer);
                 }
                 else
                 {

@@ -149,15 +149,15 @@ public class MenuManager : MonoBehaviour
     public void btnSoundOnOff()
     {
         bool statusSound;
-        if (PlayerPrefs.GetInt("pause") == 0)
+        if (PlayerPrefs.GetInt("sound") == 0)
         {
-            PlayerPrefs.SetInt("pause", 1);
+            PlayerPrefs.SetInt("sound", 1);
             statusSound = true;
             ImageSoundButton.sprite = SoundEnabled;
         }
         else
         {
-            PlayerPrefs.SetInt("pause", 0);
+            PlayerPrefs.SetInt("sound", 0);
             statusSound = false;
             ImageSoundButton.sprite = SoundDisabled;
         }

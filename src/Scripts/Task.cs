@@ -29,6 +29,7 @@ public class Task
         {
             Debug.Log("Error Heare  if(type != TaskType.KillPolice)");
             guardSpawn = MissionManager.Instance.spawnPoints.RandomArray(setGuards + 1);
+            alliesSpawn = MissionManager.Instance.allyPoints;
         }
         switch (type)
         {

@@ -192,6 +192,8 @@ public class FightTests
         var ally = Object.FindObjectsOfType<BotAlly>().First();
         Play.Goto("Ally(Clone)");
         Assert.True(ally.isInited);
+        Host.Step();
+        Assert.InRange(Vector3.Distance(ally.GetComponent<UnityEngine.AI.NavMeshAgent>().destination, Player.transform.position), 0, 1.5f);
         Play.Goto("GoblinGreen(Clone)");
         var goblin = Player.target.GetComponent<AiController>();
         Host.Wait(10);
@@ -211,9 +213,14 @@ public class FightTests
         var ally = Object.FindObjectsOfType<BotAlly>().First();
         var raider = Object.FindObjectOfType<BotEnemy>();
         Play.Goto("Ally(Clone)");
+        Player.gameObject.tag = "player"; // the tag the raider looks for: it keeps the player in reach when its allies are gone
         Play.Goto("Raider");
         Host.Wait(20);
         Assert.True(ally.GetComponentInChildren<StatBar>().fillAmount < 1);
+        ally.Hit(100);
+        Host.Wait(1);
+        Assert.Equal(0, Host.Errors);
+        PlayerPrefs.SetInt("money", 0);
         raider.Hit(30);
         Assert.Equal(10, PlayerPrefs.GetInt("money"));
     }

@@ -81,12 +81,16 @@ public class MenuShopTests
         Play.Start("Menu", 1);
         var listener = Find("Main Camera").GetComponent<AudioListener>();
         var image = Find("btnSound").GetComponent<Image>();
-        Play.Click("btnSound");
         Assert.True(listener.enabled);
-        Assert.Equal("SoundOn", image.sprite.name);
         Play.Click("btnSound");
         Assert.False(listener.enabled);
         Assert.Equal("SoundOff", image.sprite.name);
+        Host.Load("Menu");
+        Host.Step();
+        Assert.False(Find("Main Camera").GetComponent<AudioListener>().enabled);
+        Play.Click("btnSound");
+        Assert.True(Find("Main Camera").GetComponent<AudioListener>().enabled);
+        Assert.Equal("SoundOn", Find("btnSound").GetComponent<Image>().sprite.name);
     }
 
     [Fact]
@@ -139,6 +143,11 @@ public class MenuShopTests
         Assert.Equal(150, PlayerPrefs.GetInt("money"));
         Assert.Equal(1, playerControl.Instance.weaponID);
         Assert.Equal("Axe", playerControl.Instance.weapons.Single(w => w.gameObject.activeSelf).name);
+        PlayerPrefs.SetInt("money", 300);
+        Play.Click("btnShop");
+        int shown = GBNHZshow.Instance.Placements.Count;
+        Play.Click("btnBuyWeapon3");
+        Assert.Contains("missiontrigger1", GBNHZshow.Instance.Placements.Skip(shown));
     }
 
     [Fact]
@@ -177,6 +186,9 @@ public class MenuShopTests
         Play.Click("btnCloseShop");
         Assert.Equal("Bimly0", playerControl.Instance.name);
         Assert.Equal(0, PlayerPrefs.GetInt("currPlayerType"));
+        Play.Click("btnShop");
+        Assert.Equal("Bimly", Text("HeroTitle"));
+        Assert.Null(Find("btnSelectHero"));
     }
 
     [Fact]

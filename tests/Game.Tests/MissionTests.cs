@@ -145,12 +145,19 @@ public class MissionTests
         Assert.All(crate.innerObjects, c => Assert.True(c.GetComponent<Rigidbody>().velocity.magnitude > 0));
         Host.Wait(3.1f);
         Assert.True(crate == null);
+        foreach (var kept in Object.FindObjectsOfType<Breakable>())
+        {
+            kept.destroyMainObject = false;
+            kept.disableMainCollider = false;
+        }
         for (int touch = 0; touch < 3; touch++)
         {
             Host.Wait(0.3f);
             Play.Goto("Crate");
             Play.Goto("StartPoint");
         }
+        Host.Wait(3.1f);
+        Assert.Equal(2, Count("Crate"));
         Assert.Equal("Knockout 1 customers", Text("MissionName"));
         Fight("Customer");
         Assert.Equal("Rob 1 cashiers", Text("MissionName"));
@@ -163,5 +170,8 @@ public class MissionTests
         Assert.False(shed.GetComponent<Collider>().enabled);
         Assert.Equal(RigidbodyConstraints.FreezeAll, shed.GetComponent<Rigidbody>().constraints);
         Assert.Equal(0, Host.Errors);
+        int allies = Object.FindObjectsOfType<BotAlly>().Length;
+        new Task(TaskType.Break, 3, out _).Activate();
+        Assert.True(Object.FindObjectsOfType<BotAlly>().Length > allies);
     }
 }

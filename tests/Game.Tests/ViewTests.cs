@@ -170,11 +170,17 @@ public class ViewTests
         ui.HealthPackBar(0.2f);
         Host.Wait(1);
         Assert.Equal(20, ui.healthPackScreenBar.bar.rectTransform.sizeDelta.x, 1);
-        var alphas = Enumerable.Range(0, 10).Select(i => { Host.Step(); return ui.healthPackScreenBar.fader.color.a; }).ToList();
-        Assert.True(alphas.Max() - alphas.Min() > 0.5f);
+        float Blink()
+        {
+            var alphas = Enumerable.Range(0, 10).Select(i => { Host.Step(); return ui.healthPackScreenBar.fader.color.a; }).ToList();
+            return alphas.Max() - alphas.Min();
+        }
+        Assert.True(Blink() > 0.5f);
         ui.HealthPackBar(0.8f);
         Host.Wait(0.2f);
         Assert.Equal(1, ui.healthPackScreenBar.fader.color.a);
+        ui.HealthPackBar(0.2f);
+        Assert.True(Blink() > 0.5f);
 
         ui.HealthPackScreen(false, true);
         var bar = Object.FindObjectOfType<Bar>();

@@ -94,7 +94,7 @@ public class BotEnemy : MonoBehaviour
                 return;
             }
             
-            currentTarget = UnityEngine.Random.value > 0.1f ? targets[0] : null;
+            currentTarget = targets.Count > 0 && UnityEngine.Random.value > 0.1f ? targets[0] : null;
             state = BotEnemyState.ATTACK;
         }else if (attackPlayer)
         {

@@ -89,7 +89,8 @@ public class Breakable : MonoBehaviour
                 rigit.AddExplosionForce(150, playerControl.Instance.transform.position, 100);
                 if (!destroyMainObject && col.transform != transform)
                     Destroy(col.gameObject, 3);
-                 Destroy(col.gameObject, 2.9f);
+                else if (destroyMainObject)
+                    Destroy(col.gameObject, 2.9f);
 
             }
             if (destroyMainObject)

@@ -28,6 +28,7 @@ public class Doors : Breakable
 
     void OnValidate()
     {
-        IsLocked = isLocked;
+        if (anim != null)
+            IsLocked = isLocked;
     }
 }

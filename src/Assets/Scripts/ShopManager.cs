@@ -129,6 +129,7 @@ public class ShopManager : MonoBehaviour {
 
         ShopIsActive = true;
         LoadPlayerPrefs();
+        heroId = currHero == 0 ? 1 : 0;
         OnChangeHero();
         if (ShopIsActive && itemsButton != null) {
             itemsButton.SetActive(hasItems);
@@ -383,7 +384,7 @@ public class ShopManager : MonoBehaviour {
                 if (PlayerPrefs.GetInt("weaponbught", 0) != 0) {
                     GBNHZshow.Instance.Show("missiontrigger1");
                 } else {
-                    PlayerPrefs.SetInt("weaponbught", 0);
+                    PlayerPrefs.SetInt("weaponbught", 1);
                 }
                 SavePlayerPrefs();
             }

@@ -76,5 +76,6 @@ public class StatBar : MonoBehaviour {
         }
         color.a = 1;
         fader.color = color;
+        faderCoroutine = null;
     }
 }
