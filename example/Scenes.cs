@@ -161,7 +161,7 @@ public static class Scenes
                 points.Add(Go("SpawnPoint", container.transform, x, z));
         container.spawnPoints = points.ToArray();
         var thieve = Go("ThievePosition", null, -60, 0);
-        Add<thievPorition>(thieve, t => { t.door = new[] { Add<MyDoors>(Door("RelicDoor", -56, 0)) }; t.keysPlaces = KeyPlaces(-40); });
+        Add<ThievePosition>(thieve, t => { t.door = new[] { Add<MyDoors>(Door("RelicDoor", -56, 0)) }; t.keysPlaces = KeyPlaces(-40); });
         container.thievePositions = new[] { thieve };
         var boss = Go("BossPoint", null, 60, 0);
         Add<BossSpawn>(boss, b => { b.doors = new[] { Add<MyDoors>(Door("BossDoor", 56, 0)) }; b.keysPlaces = KeyPlaces(40); });

@@ -39,13 +39,13 @@ public class Task
                 Debug.Log("Error Heare    case TaskType.Steal:");
                 GameObject[] gms = MissionManager.Instance.surviveTargetObjs.RandomArray(neededProgress);
  
-                MyDoors[] mds = gms[0].GetComponent<thievPorition>().door;
+                MyDoors[] mds = gms[0].GetComponent<ThievePosition>().door;
                 for (int i = 0; i < mds.Length; i++)
                 {
                     mds[i].keyNeeded = true;
                     mds[i].anim.enabled = false;
                 }
-                Transform keyPoint = gms[0].GetComponent<thievPorition>().keysPlaces[Random.Range(0, gms[0].GetComponent<thievPorition>().keysPlaces.Length)];
+                Transform keyPoint = gms[0].GetComponent<ThievePosition>().keysPlaces[Random.Range(0, gms[0].GetComponent<ThievePosition>().keysPlaces.Length)];
                 GameObject key = GameObject.Instantiate(GamePrefabs.Instance.key, keyPoint.position, Quaternion.identity);
                 lastKey = key;
                 playerControl.Instance.arrow.GetComponent<Arrow>().target = key.transform;

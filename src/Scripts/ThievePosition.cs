@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class thievPorition : MonoBehaviour {
+public class ThievePosition : MonoBehaviour {
 	public MyDoors[] door;
 	public Transform [] keysPlaces;
 }
