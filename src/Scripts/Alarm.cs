@@ -6,7 +6,7 @@ public class Alarm : MonoBehaviour {
     public playerControl pl;
     public LayerMask characterMask;
     public List<GameObject> targetsCharacters;
-    public Transform closestFood;
+    public Transform closestTarget;
 
     void Start(){
         pl = GetComponentInParent<playerControl>();
@@ -17,31 +17,31 @@ public class Alarm : MonoBehaviour {
         {
             if (targetsCharacters[i] == null || targetsCharacters[i].GetComponent<AiController>().died)
             {
-                closestFood = null;
-                pl.target = closestFood;
+                closestTarget = null;
+                pl.target = closestTarget;
                 targetsCharacters.Remove(targetsCharacters[i]);
                 break;
             }
             else if (!targetsCharacters[i].GetComponent<AiController>().died)
             {
-                if (closestFood != null)
+                if (closestTarget != null)
                 {
                     if (Vector3.Distance(targetsCharacters[i].transform.position, transform.position) <
-                        Vector3.Distance(closestFood.position, transform.position))
+                        Vector3.Distance(closestTarget.position, transform.position))
                     {
-                        closestFood = targetsCharacters[i].transform;
+                        closestTarget = targetsCharacters[i].transform;
                     }
                 }
                 else
                 {
-                    closestFood = targetsCharacters[i].transform;
+                    closestTarget = targetsCharacters[i].transform;
                 }
             }
             else
-                closestFood = null;
+                closestTarget = null;
         }
 
-        pl.target = closestFood;
+        pl.target = closestTarget;
     }
 
     private void OnTriggerEnter(Collider col)
@@ -63,9 +63,9 @@ public class Alarm : MonoBehaviour {
         {
             this.targetsCharacters.Remove(col.gameObject);
 
-            if (col.transform == closestFood)
+            if (col.transform == closestTarget)
             {
-                closestFood = null;
+                closestTarget = null;
             }
         }
     }

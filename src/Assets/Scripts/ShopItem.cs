@@ -41,46 +41,46 @@ public class ShopItem : MonoBehaviour {
             isSelected = ShopManager.Instance.selectedWeaponID == itemIndex;
             priceText.text = ShopManager.Instance.weaponsPrice[itemIndex].ToString();
             titleText.text = weaponNames[itemIndex];
-            var a = 0;
+            var damage = 0;
             switch (itemIndex) {
                 case 1:
-                    a = 10;
+                    damage = 10;
                     break;
                 case 2:
-                    a = 20;
+                    damage = 20;
                     break;
                 case 3:
-                    a = 30;
+                    damage = 30;
                     break;
                 case 4:
-                    a = 40;
+                    damage = 40;
                     break;
                 case 5:
-                    a = 50;
+                    damage = 50;
                     break;
             }
-            descrText.text = "DAMAGE: +" + a.ToString();
+            descrText.text = "DAMAGE: +" + damage.ToString();
         } else if (itemType == 1) {
             isBought = ShopManager.Instance.modelsBought[itemIndex];
             isSelected = ShopManager.Instance.selectedModelID == itemIndex;
             priceText.text = ShopManager.Instance.modelPrice[itemIndex].ToString();
             titleText.text = armorNames[itemIndex];
-            var a = 0;
+            var health = 0;
             switch (itemIndex) {
                 case 1:
-                    a = 15;
+                    health = 15;
                     break;
                 case 2:
-                    a = 30;
+                    health = 30;
                     break;
                 case 3:
-                    a = 45;
+                    health = 45;
                     break;
                 case 4:
-                    a = 60;
+                    health = 60;
                     break;
             }
-            descrText.text = "HEALTH: +" + a.ToString();
+            descrText.text = "HEALTH: +" + health.ToString();
         } else {
             titleText.text = "HEALING POTION";
             

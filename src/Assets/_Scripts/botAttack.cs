@@ -6,10 +6,10 @@ public class botAttack : MonoBehaviour
     public float Damage;
     public void Attack()
     {
-        AiController loc = GetComponent<AiController>();
-        if (loc.target != null)
+        AiController ai = GetComponent<AiController>();
+        if (ai.target != null)
         {
-            loc.target.Hit(Damage);
+            ai.target.Hit(Damage);
         }
         else if (Vector3.Distance(transform.position, playerControl.Instance.transform.position) < (!isBoss ? 2 : 3))
         {

@@ -5,7 +5,7 @@ public class FakeLoading : MonoBehaviour {
 
   public Image ProgressBar;
   public Text Progress;
-  private float percent, time, speed, fs;
+  private float percent, time, speed, speedTimer;
 
   public float FakeLoadingTime = 3f;
 
@@ -14,10 +14,10 @@ public class FakeLoading : MonoBehaviour {
   }
 
   private void Update() {
-    fs += Time.deltaTime * UnityEngine.Random.Range(0.25f, 1.5f);
-    if (fs > 1) {
+    speedTimer += Time.deltaTime * UnityEngine.Random.Range(0.25f, 1.5f);
+    if (speedTimer > 1) {
       speed = UnityEngine.Random.Range(0.1f, 3f);
-      fs = 0;
+      speedTimer = 0;
     }
     time += Time.deltaTime * speed;
     percent = time / FakeLoadingTime;
