@@ -29,8 +29,8 @@ public class Billboard : MonoBehaviour
     {
         float dist = Vector3.Dot(pos - cam.transform.position, cam.transform.forward);
 
-        float width = (float)(cam.pixelWidth);
-        float height = (float)(cam.pixelHeight);
+        float width = cam.pixelWidth;
+        float height = cam.pixelHeight;
 
         float diagonal = Mathf.Sqrt(width * width + height * height);
 

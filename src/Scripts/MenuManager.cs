@@ -113,7 +113,7 @@ public class MenuManager : MonoBehaviour
             LevelButtons[0] = LevelButton.GetComponent<LevelButton>();
             for (int i = 2; i <= LevelMax; i++)
             {
-                GameObject newLevelButton = Instantiate(LevelButton) as GameObject;
+                GameObject newLevelButton = Instantiate(LevelButton);
                 newLevelButton.transform.parent = PanelLevels.transform;
                 newLevelButton.name = "btnLevel" + i.ToString();
                 newLevelButton.GetComponent<LevelButton>().LevelNumber = i;

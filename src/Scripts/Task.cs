@@ -148,7 +148,7 @@ public class Task
                 Transform keyPoint = bossSpaw.GetComponent<BossSpawn>().keysPlaces[Random.Range(0, bossSpaw.GetComponent<BossSpawn>().keysPlaces.Length)];
                 GameObject key = GameObject.Instantiate(GamePrefabs.Instance.key, keyPoint.position, Quaternion.identity);
  
-                GameObject boss = GameObject.Instantiate(GamePrefabs.Instance.bosses[Random.Range(0, GamePrefabs.Instance.bosses.Length)], bossSpaw.transform.position, Quaternion.identity);
+                GameObject.Instantiate(GamePrefabs.Instance.bosses[Random.Range(0, GamePrefabs.Instance.bosses.Length)], bossSpaw.transform.position, Quaternion.identity);
  
                 playerControl.Instance.arrow.SetActive(true);
                 playerControl.Instance.arrow.GetComponent<Arrow>().target = key.transform;

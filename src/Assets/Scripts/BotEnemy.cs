@@ -190,10 +190,7 @@ public class BotEnemy : MonoBehaviour
     {
         animator.SetTrigger("Hit");
 
-        Vector3 newPos;
-
-        var pos = transform.position;
-        newPos = new Vector3(pos.x, transform.position.y + 1.25f, transform.position.z);
+        Vector3 newPos = new Vector3(transform.position.x, transform.position.y + 1.25f, transform.position.z);
         GameObject bloodObgj = Instantiate(playerControl.Instance.blood, newPos, Quaternion.identity);
         Destroy(bloodObgj, 5);
         currentHealth -= damage;

@@ -6,6 +6,6 @@ public class GeneratePrefabs : MonoBehaviour
     
     void Start()
     {
-        GameObject go = Instantiate(prefabs[Random.Range(0, prefabs.Length)], transform.position, Quaternion.identity, transform) as GameObject;
+        Instantiate(prefabs[Random.Range(0, prefabs.Length)], transform.position, Quaternion.identity, transform);
     }
 }

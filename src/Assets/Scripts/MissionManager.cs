@@ -142,7 +142,7 @@ public class MissionManager : MonoBehaviour
         for (int i = 0; i < rand; i++)
         {
             int rand2 = UnityEngine.Random.Range(0, spawnPoints.Length);
-            GameObject pot = Instantiate(healthPotion, spawnPoints[rand2].position, Quaternion.identity);
+            Instantiate(healthPotion, spawnPoints[rand2].position, Quaternion.identity);
         }
     }
 

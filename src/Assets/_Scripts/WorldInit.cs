@@ -15,7 +15,7 @@ public class WorldInit : MonoBehaviour
         {
             if (prefabs[i] != null)
             {
-                GameObject clone = Instantiate(prefabs[i]);
+                Instantiate(prefabs[i]);
             }
         }
 
@@ -24,14 +24,13 @@ public class WorldInit : MonoBehaviour
             GameObject randomAsset = randomSpawn[Random.Range(0, randomSpawn.Length)];
             if (randomAsset != null)
             {
-                GameObject clone = Instantiate(randomAsset);
+                Instantiate(randomAsset);
             }
         }
 
         if (locationsScene.Length > 0)
         {
-            int ln = Random.Range(0, locationsPrefabs.Length);
-            GameObject clone = Instantiate(locationsPrefabs[ln]);
+            Instantiate(locationsPrefabs[Random.Range(0, locationsPrefabs.Length)]);
         }
 
         Destroy(this);
