@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Playing;
 
-// J18-J23: winning, losing, the level's buttons, the player's attack, the bots and the allies.
+// Winning, losing, the level's buttons, the player's attack, the bots and the allies.
 public class FightTests
 {
     static playerControl Player => playerControl.Instance;

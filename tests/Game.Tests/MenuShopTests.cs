@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Playing;
 
-// J1-J10: the loading screen, the menu and the shop.
+// The loading screen, the menu and the shop.
 public class MenuShopTests
 {
     static void Menu(int money)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Playing;
 
-// J11-J17: the level's mission and its tasks.
+// The level's mission and its tasks.
 public class MissionTests
 {
     static playerControl Player => playerControl.Instance;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Playing;
 
-// J24-J29: cameras and pointers, world variety, ragdolls, the performance checker, the SDK check screen, small parts.
+// Cameras and pointers, world variety, ragdolls, the performance checker, the SDK check screen, small parts.
 public class ViewTests
 {
     static playerControl Player => playerControl.Instance;
