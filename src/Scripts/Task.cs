@@ -155,14 +155,14 @@ public class Task
                 
                 break;
             case TaskType.Rob:
-                AiController[] cashes = GameObject.FindObjectsOfType<AiController>();
-                List<AiController> activeCashes = new List<AiController>();
-                foreach (AiController _cashes in cashes)
+                AiController[] bots = GameObject.FindObjectsOfType<AiController>();
+                List<AiController> cashiers = new List<AiController>();
+                foreach (AiController bot in bots)
                 {
-                    if (_cashes.isStanding) activeCashes.Add(_cashes);
+                    if (bot.isStanding) cashiers.Add(bot);
                 }
-                Transform myCashes = activeCashes.RandomItem().transform;
-                myCashes.Find("RadarPoint").gameObject.AddComponent<MapNavigator>();
+                Transform cashier = cashiers.RandomItem().transform;
+                cashier.Find("RadarPoint").gameObject.AddComponent<MapNavigator>();
                 break;
             case TaskType.Steal:
                 Mission.Instance.stealObj = new List<GameObject>(GameObject.FindGameObjectsWithTag("targetPos"));
@@ -202,8 +202,8 @@ public class Task
             }
             
             if (type == TaskType.Leave) return;
-            int myRand = Random.Range(1, 5);
-            for (int i = 0; i < myRand; i++)
+            int alliesCount = Random.Range(1, 5);
+            for (int i = 0; i < alliesCount; i++)
             {
                 if (alliesSpawn.Length <= i) break;
                 GameObject.Instantiate(GamePrefabs.Instance.allies[Random.Range(0, GamePrefabs.Instance.allies.Length)], alliesSpawn[i].position, Quaternion.identity);

@@ -67,7 +67,6 @@ public class MissionManager : MonoBehaviour
         {
             sp[i] = spawnPointsObj[i].transform;
         }
-        List<Transform> osp = new List<Transform>(sp);
 
         surviveTargetObjs = targetPoints;
 
