@@ -33,7 +33,8 @@ public static class Play
                 Goto(argument);
                 break;
             case "wait":
-                Host.Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) goto default;
+                Host.Wait(seconds);
                 break;
             case "look":
                 Console.Write(Look());

@@ -103,6 +103,7 @@ public class AiController : MonoBehaviour
 
     private void OnDestroy()
     {
+        PlayerSwitcher.OnUpdatePlayer -= UpdatePlayer;
         if (!isStanding)
         {
             if (BotSpawner.Instance != null)

@@ -143,11 +143,13 @@ public class FightTests
         Assert.Equal(2 / 3f, goblin.healthBar.fillAmount, 3);
         Host.Wait(0.5f);
         Assert.True(goblin.GetComponent<CapsuleCollider>().enabled);
+        int listeners = PlayerSwitcher.OnUpdatePlayer.GetInvocationList().Length;
         Fight(goblin.name);
         Assert.False(goblin.radarPoint.activeSelf);
         Assert.True(Object.FindObjectOfType<GameManager>().soundManager.isPlaying);
         Host.Wait(5);
         Assert.True(goblin == null);
+        Assert.Equal(listeners - 1, PlayerSwitcher.OnUpdatePlayer.GetInvocationList().Length);
     }
 
     [Fact]

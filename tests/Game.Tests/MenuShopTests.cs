@@ -21,6 +21,7 @@ public class MenuShopTests
         Play.Start("Loading", 3);
         Host.Wait(2.5f);
         Assert.Matches(@"^LOADING\.\.\.\d+%$", Text("LoadingText"));
+        Assert.True(Play.Run("wait"));
         Assert.True(Find("LoadingBar").GetComponent<Image>().fillAmount > 0);
         Host.Wait(10);
         Assert.Equal("Menu", Host.ActiveSceneName);
@@ -197,11 +198,13 @@ public class MenuShopTests
         StartLevel("Kill Troll");
         playerControl.Instance.Hit(40);
         PlayerPrefs.SetInt("money", 250);
+        ShopManager.Instance.healthPotionPrice = 120;
         Play.Click("btnShop");
+        Assert.Equal("120", Text("PotionPrice"));
         Assert.Equal("", Text("PotionDescription"));
         Assert.True(Play.Click("btnBuyPotion"));
         Assert.Equal(100, playerControl.Instance.healthCurrent);
-        Assert.Equal("150", Text("ShopMoney"));
+        Assert.Equal("130", Text("ShopMoney"));
         Assert.False(Play.Click("btnBuyPotion"));
         Assert.Equal("You have been fully healed", Text("PotionDescription"));
     }

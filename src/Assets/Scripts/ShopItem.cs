@@ -94,7 +94,7 @@ public class ShopItem : MonoBehaviour {
                 descrText.text = string.Empty;
             }
 
-            priceText.text = "100";
+            priceText.text = ShopManager.Instance.healthPotionPrice.ToString();
         }
         buyButton.gameObject.SetActive(!isBought);
         selectButton.SetActive(isBought && !isSelected);

@@ -43,7 +43,7 @@ public class ShopManager : MonoBehaviour {
     private List<ShopItem> weaponItems = new List<ShopItem>();
     private List<ShopItem> armorItems = new List<ShopItem>();
     [SerializeField] private ShopItem healthItem;
-    [SerializeField] private int healthPotionPrice = 100;
+    public int healthPotionPrice = 100;
 
     [Header("-----=Image=-----")]
     public StatBar hpImageBar;

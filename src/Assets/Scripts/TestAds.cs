@@ -50,7 +50,8 @@ public class TestAds : MonoBehaviour
         charText.text += !ok ? "Не загружены данные по Crosspromo и Youtube\n" : "Загружены данные по Crosspromo и Youtube\n";
         adsLoaded = true;
  
-        loadingPanel.SetActive(false);
+        if (balanceLoaded)
+            loadingPanel.SetActive(false);
     }
  
     private void OnLoad(string id, bool succsess)

@@ -51,7 +51,7 @@ public class attackCollider : MonoBehaviour
 
     public void Attack()
     {
-        GameManager.Instance.PlaySound(UnityEngine.Random.Range(7, 8), 1f);
+        GameManager.Instance.PlaySound(UnityEngine.Random.Range(7, 9), 1f);
         if (pl.target != null)
         {
             AiController target = pl.target.GetComponent<AiController>();
